@@ -145,7 +145,7 @@ public class CombatStandin : MonoBehaviour
 
         if (rando < successRate)
         {
-			foreach(Unit u in Squad.instance.GetUnits())
+			foreach(Unit u in Squad.instance.GetUnits().ToArray())
             {
                 // On a win damage is 0 to 9 after truncation and the same amount raises morale.
                 float dmg = Random.Range(0.0f, 10.0f);
@@ -157,7 +157,7 @@ public class CombatStandin : MonoBehaviour
 
             return "You rekt em, and squad took light damage";
         }
-		foreach(Unit u in Squad.instance.GetUnits())
+		foreach(Unit u in Squad.instance.GetUnits().ToArray())
         {
             // On a loss damage is 1 to 9, health drops five times that, e.g. 7 costs 35 health and
             // 7 morale.

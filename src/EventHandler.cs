@@ -113,9 +113,6 @@ public class EventHandler : Singleton<EventHandler>
             Debug.Log("Running planned event");
             // use queued event if one exists
             currentEvent = queuedEvent;
-            // SetEventUnit reads the event already stored in the panel, so its text comes from the
-            // event shown before this one.
-            eventPanel.SetEventUnit(queuedUnit);
         }
 
 
@@ -127,6 +124,9 @@ public class EventHandler : Singleton<EventHandler>
         eventPanel.gameObject.SetActive(true);
         // notify panel of the event it has to show
         eventPanel.SetEvent(currentEvent);
+        // name the queued unit in the text of the event the panel now holds
+        if (hasQueuedEvent)
+            eventPanel.SetEventUnit(queuedUnit);
         // reset queued event info
         hasQueuedEvent = false;
         // The queue is cleared on every call, so a queued event runs at most once.
@@ -219,6 +219,8 @@ public class EventHandler : Singleton<EventHandler>
         // get the random outcome to display
         int outcome = DieRoll(currentEvent.options[activeButtonNumber]);
 
+        // the assigned unit is taken before the effects, which may remove it from the squad
+        Unit assignedUnit = eventPanel.GetAssignedUnit(activeButtonNumber);
         // loop over all the ways that this outcome can affect the game
         Enums.EventOutcomes[] outComes = currentEvent.options[activeButtonNumber].outcomes[outcome].outcomes;
         for (int i = 0; i < outComes.Length; i++)
@@ -239,9 +241,8 @@ public class EventHandler : Singleton<EventHandler>
                     break;
                 case Enums.EventOutcomes.SelectedUnitHealthChange:
                     Debug.Log("Sent result: " + outcome);
-                    // The selected unit's squad index is passed as the result index, so the amount
-                    // comes from the outcome at that index, not from the rolled one.
-                    UnitHealthChange(Squad.instance.units.IndexOf( eventPanel.GetAssignedUnit(currOption)), i);
+                    // UnitHealthChange applies the rolled outcome's amount to the selected unit.
+                    UnitHealthChange(outcome, i);
                     break;
                 default:
                     Debug.Log("EVENTHANDLER: Outcome probably lacking implementation!");
@@ -249,7 +250,7 @@ public class EventHandler : Singleton<EventHandler>
             }}
         // Results are shown after all effects are applied, using the rolled outcome index for the
         // text.
-        eventPanel.ShowResults(activeButtonNumber, outcome);
+        eventPanel.ShowResults(activeButtonNumber, outcome, assignedUnit);
     }
 
     // The "Die" roll of the event
@@ -307,13 +308,9 @@ public class EventHandler : Singleton<EventHandler>
         // store the assigned unit - selected from event panel dropdown
         Unit unit = eventPanel.GetAssignedUnit(currOption);
         Debug.Log(unit.GetName());
-        // change health and check if the soldier is dead
-        if (!unit.ChangeHealth(currentEvent.options[currOption].outcomes[resultIndex].amount[outcomeIndex]))
-        {
-            // ChangeHealth returning false is taken as death, and the unit goes to the death
-            // screen for display after the event.
-            GameObject.Find("SoldierDeath").SendMessage("AddUnit", unit);
-        }
+        // change health; a death already queues the unit on the death screen through
+        // Squad.RemoveUnit
+        unit.ChangeHealth(currentEvent.options[currOption].outcomes[resultIndex].amount[outcomeIndex]);
     }
 
     // change random units health from squad

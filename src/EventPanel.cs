@@ -119,20 +119,20 @@ public class EventPanel : MonoBehaviour
 
     // shows the outcome aka the flavor text for the outcome can contain
     // three different unit variables for different events
-    public void ShowResults(int option, int outcome)
+    public void ShowResults(int option, int outcome, Unit assignedUnit)
     {
         showChoices = false;
         // In result texts "{0}" is the random unit, or empty if none, and "{1}" the unit chosen in
-        // this option's dropdown.
+        // this option's dropdown before the outcome ran.
         if (randomUnit != null)
         {
             flavorField.text = string.Format(e.options[option].resultFlavourText[outcome],
-                randomUnit.GetName(), GetAssignedUnit(option).GetName());
+                randomUnit.GetName(), assignedUnit.GetName());
         }
         else
         {
             flavorField.text = string.Format(e.options[option].resultFlavourText[outcome],
-                string.Empty, GetAssignedUnit(option).GetName());
+                string.Empty, assignedUnit.GetName());
         }
     }
 

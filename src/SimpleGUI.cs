@@ -137,9 +137,9 @@ public class SimpleGUI : MonoBehaviour
         // the next OnGUI into the game-over branch.
         if (Input.GetKeyDown(KeyCode.UpArrow))
         {
-            for (int i = 0; i < Squad.instance.GetUnits().Count; i++)
+            foreach (Unit u in Squad.instance.GetUnits().ToArray())
             {
-                Squad.instance.GetUnit(i).ChangeHealth(-100);
+                u.ChangeHealth(-100);
             }
             _squadDeath = true;
         }
@@ -228,6 +228,8 @@ public class SimpleGUI : MonoBehaviour
                             }
                             _activeMoreInfo[i] = false; // disable now
                             SoundHandler.instance.PlaySound(buttonClick);
+                            // one step a press: the loop must not reach the unit just opened
+                            break;
                         }
 
                         if (GUI.Button(new Rect(Screen.width * 0.1f, Screen.height * 0.9f - boxSizeY * 0.03f, boxSizeX * 0.8f, boxSizeY * 0.03f), "<Previous") || Input.GetKeyDown(KeyCode.LeftArrow))
@@ -245,6 +247,7 @@ public class SimpleGUI : MonoBehaviour
                             }
                             _activeMoreInfo[i] = false; // disable now
                             SoundHandler.instance.PlaySound(buttonClick);
+                            break;
                         }
                     }
                 }

@@ -77,7 +77,7 @@ public class StartScreen : MonoBehaviour
 
         // temp code, to delete units.
         if (Input.GetKeyDown(KeyCode.G))
-            foreach (Unit u in Singleton<Squad>.instance.units)
+            foreach (Unit u in Singleton<Squad>.instance.units.ToArray())
                 u.ChangeHealth(-100);
     }
 

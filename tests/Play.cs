@@ -35,13 +35,13 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>
-    /// What the "show" command prints now, one line each.
+    /// What the "show" command prints now.
     /// </summary>
-    protected string[] Show()
+    protected string Show()
     {
         int start = output.ToString().Length;
         Run("show");
-        return output.ToString().Substring(start).Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.TrimEnd('\r')).ToArray();
+        return output.ToString().Substring(start);
     }
 
     protected static T Find<T>(string name)

@@ -1,0 +1,331 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// One test a job of shared/JOBS.md, through the scene that the example builds and typed commands.
+public class JobTests : Play
+{
+    static StartScreen Room { get { return Find<StartScreen>("Room"); } }
+    static EventPanel Panel { get { return EventHandler.instance.eventPanel; } }
+
+    static Tile TileAt(float x, float z)
+    {
+        return SceneGenerator.instance.tiles.First(t => Vector3.Distance(t.transform.position, new Vector3(x, 0, z)) < 0.01f);
+    }
+
+    [Fact]
+    public void J01_MonitorLeadsToTheSquadPicker()
+    {
+        Run("click MonitorButton", "frames 80");
+        Assert.Equal(1, Room.status);
+        Assert.True(Vector3.Distance(Camera.main.transform.position, GameObject.Find("SquadSelectScreen").transform.position) < 0.05f);
+        Assert.Equal(6, Regex.Matches(Show(), "Name: Solider").Count);
+    }
+
+    [Fact]
+    public void J02_DraggedCardsFillTheSquadAndStartNeedsAFullOne()
+    {
+        Run("click MonitorButton", "frames 80");
+        for (int i = 1; i <= 3; i++)
+            Run("drag \"Solider " + i + "\" 1000 0");
+        Run("drag \"Solider 5\" 100 0", "frames 1");
+        Assert.Null(GameObject.Find("StartButton"));
+        Run("drag \"Solider 4\" 1000 0", "frames 1");
+        Assert.Equal(new[] { "Solider 1", "Solider 2", "Solider 3", "Solider 4" }, Squad.units.Select(u => u.GetName()));
+        Assert.NotNull(GameObject.Find("StartButton"));
+        Assert.Equal("Solider 2", Find<SquadButton>("Slot1").unit.GetName());
+
+        Run("drag \"Solider 2\" -1000 0", "frames 1");
+        Assert.Equal(3, Squad.GetSize());
+        Assert.Null(GameObject.Find("StartButton"));
+        Assert.Equal(6, Regex.Matches(Show(), "Name: Solider").Count);
+    }
+
+    [Fact]
+    public void J03_CardDossierShowsItsTabs()
+    {
+        Run("click MonitorButton", "frames 80", "send \"Solider 1\" DisplayDossier", "frames 1");
+        Assert.Contains("[box] Name: Solider 1", Show());
+        Assert.Contains("Civil status: Single", Show());
+        Run("gui Background:", "frames 1");
+        Assert.Contains("[box] Background: Background 1", Show());
+        Run("key Escape", "frames 1");
+        Assert.DoesNotContain("[box]", Show());
+    }
+
+    [Fact]
+    public void J04_StartingBuildsTheMapAndTheCampaign()
+    {
+        StartGame();
+        SceneGenerator generator = SceneGenerator.instance;
+        Assert.Equal(generator.seed, PlayerPrefs.GetInt("Seed"));
+        Assert.True(generator.tiles.Count > 500);
+        Tile[] objectives = EventHandler.instance.winCondition.tiles;
+        Assert.Equal(4, objectives.Distinct().Count(t => t != null));
+        Assert.Same(objectives[1], Hint.instance.hintTarget);
+        Assert.True(generator.head.current);
+        Assert.Contains("Name: Solider 4", Show());
+        Assert.StartsWith("Campaign 0", Panel.flavorField.text);
+    }
+
+    [Fact]
+    public void J05_ClickingANeighbourMovesThere()
+    {
+        StartGame();
+        Run("send EventPanel FinishEvent");
+        Tile head = SceneGenerator.instance.head, north = TileAt(0, 1.07f);
+        Hint.instance.hintTarget = north;
+        Run("click 0 1.07");
+        Assert.True(north.current);
+        Assert.False(head.current);
+        Assert.DoesNotContain(head.FindAdjacent(), t => t != null && t.clickable);
+        Assert.Same(EventHandler.instance.winCondition.tiles[2], Hint.instance.hintTarget);
+        Assert.Matches("^(\\*Static noise\\*|Target to (NORTH|SOUTH)(EAST|WEST)?)$", Hint.instance.hint);
+        Assert.Contains("TileCurrent=" + SceneGenerator.instance.tiles.IndexOf(north), File.ReadAllText(prefs));
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J05_NoMoveWhileAnEventADossierOrTheDeathScreenIsOpen()
+    {
+        StartGame();
+        Tile north = TileAt(0, 1.07f);
+        Run("click 0 1.07");
+        Assert.False(north.current);
+        Run("send EventPanel FinishEvent", "send GUI displayDossier 0", "click 0 1.07");
+        Assert.False(north.current);
+        Run("gui X", "frames 1");
+        SoldierDeathScreen.instance.currActive = true;
+        Run("click 0 1.07");
+        Assert.False(north.current);
+    }
+
+    [Fact]
+    public void J06_ArrivingRevealsTheRingAndFiresTheObjectiveEvent()
+    {
+        StartGame();
+        Run("send EventPanel FinishEvent", "click 0 1.07", "frames 60");
+        Tile north = TileAt(0, 1.07f);
+        Assert.True(north.visited);
+        Assert.All(north.FindAdjacent().Where(t => t != null && t != SceneGenerator.instance.head), t => Assert.True(t.clickable && t.revealed));
+        if (EventHandler.instance.currentlyActiveEvent)
+            Assert.Matches("^(Leeches cover|Shots ring out)", Panel.flavorField.text);
+
+        Run("send EventPanel FinishEvent");
+        north.current = false;
+        EventHandler.instance.winCondition.tiles[1].current = true;
+        Run("frames 200");
+        Assert.StartsWith("Campaign 1", Panel.flavorField.text);
+    }
+
+    [Fact]
+    public void J07_AnEventTakesARandomSoldierAndRollsItsOutcome()
+    {
+        StartGame();
+        Run("send EventPanel FinishEvent");
+        EventHandler.instance.SetSpecificEvent("General Events", 0);
+        string named = Panel.randomUnit.GetName();
+        Assert.Equal("Leeches cover " + named + ".", Panel.flavorField.text);
+        Run("send GUI displayDossier 0", "send \"Burn them off\" SetButtonChoice 0");
+        Assert.Equal(400, Squad.units.Sum(u => u.GetHealth()));
+        Run("gui X", "send \"Burn them off\" SetButtonChoice 0");
+        Assert.Equal(named + " grits their teeth.", Panel.flavorField.text);
+        Assert.Equal(395, Squad.units.Sum(u => u.GetHealth()));
+        Run("frames 1");
+        Assert.Contains("ContinueButton: Continue", Show());
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J08_DebugKeyQueuesATestEventForTheFirstSoldier()
+    {
+        StartGame();
+        Run("send EventPanel FinishEvent", "key Alpha1");
+        EventHandler.instance.SetEvent("General Events");
+        Assert.Equal("Test event for Solider 1.", Panel.flavorField.text);
+        Assert.False(EventHandler.instance.hasQueuedEvent);
+    }
+
+    [Fact]
+    public void J09_ADeadSoldierLeavesAGraveAndIsNamedOnce()
+    {
+        StartGame();
+        Run("send EventPanel FinishEvent");
+        Squad.GetUnit(0).ChangeHealth(-50);
+        EventHandler.instance.SetSpecificEvent("General Events", 1);
+        Run("pick Dropdown0 0", "send EventPanel SetButtonChoice 0");
+        Assert.Equal(new[] { "Solider 2", "Solider 3", "Solider 4" }, Squad.units.Select(u => u.GetName()));
+        Assert.Null(GameObject.Find("Soldier0"));
+        Assert.NotNull(GameObject.Find("SoliderGrav(Clone)"));
+        Assert.Contains("SoldierHealth0=0", File.ReadAllText(prefs));
+
+        Run("send EventPanel FinishEvent");
+        Assert.Equal("Solider 1 did not make it.", Find<UnityEngine.UI.Text>("Text").text);
+        Run("send SoldierDeath FinishUnitDisplay");
+        Assert.False(SoldierDeathScreen.instance.currActive);
+        Assert.False(EventHandler.instance.currentlyActiveEvent);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void J09_AnEmptySquadEndsTheRun()
+    {
+        StartGame();
+        foreach (Unit u in Squad.units.ToArray())
+            u.ChangeHealth(-100);
+        Run("send EventPanel FinishEvent");
+        for (int i = 0; i < 4; i++)
+            Run("send SoldierDeath FinishUnitDisplay");
+        Assert.NotNull(GameObject.Find("GameOverScreen"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Playing"));
+        Assert.Equal(0, Room.status);
+        Assert.Single(SceneGenerator.instance.tiles, t => t != null);
+    }
+
+    [Fact]
+    public void J10_TheLastObjectiveEndsTheCampaign()
+    {
+        StartGame();
+        GameObject oldRoom = GameObject.Find("Room");
+        EventHandler.instance.SetSpecificEvent("Campaign", 3);
+        Run("send EventPanel SetButtonChoice 0", "send EventPanel FinishEvent", "frames 1");
+        Assert.True(oldRoom == null);
+        Assert.Equal(0, Room.status);
+        Assert.Equal(0, Squad.GetSize());
+        Assert.Contains("Playing=0", File.ReadAllText(prefs));
+    }
+
+    [Fact]
+    public void J11_ARestartResumesTheSameMapAndSoldiers()
+    {
+        StartGame();
+        Squad.GetUnit(1).ChangeHealth(-30);
+        Squad.GetUnit(2).ChangeMoral(-40);
+        Run("send EventPanel FinishEvent", "click 0 1.07", "frames 60");
+        int seed = SceneGenerator.instance.seed, count = SceneGenerator.instance.tiles.Count;
+
+        Program.Boot(prefs);
+        Run("click MonitorButton", "frames 80");
+        Assert.Equal(4, Room.status);
+        Assert.NotNull(GameObject.Find("LoadScreen"));
+        Run("send Room LoadGame", "frames 1");
+        Assert.Equal(seed, SceneGenerator.instance.seed);
+        Assert.Equal(count, SceneGenerator.instance.tiles.Count);
+        Assert.True(TileAt(0, 1.07f).current && SceneGenerator.instance.head.visited);
+        Assert.True(SceneGenerator.instance.head.revealed);
+        Assert.Equal(new[] { 100, 70, 100, 100 }, Squad.units.Select(u => u.GetHealth()));
+        Assert.Equal(60, Squad.GetUnit(2).GetMoral());
+        Assert.Equal(2, Room.status);
+
+        Program.Boot(prefs);
+        Run("click MonitorButton", "frames 80", "send Room Reset", "send Room IncrementStatus", "frames 80");
+        Assert.Equal(1, Room.status);
+        Assert.NotNull(GameObject.Find("SquadSelect"));
+        Assert.Contains("Playing=0", File.ReadAllText(prefs));
+    }
+
+    [Fact]
+    public void J12_InGameDossierPagesThroughTheSquad()
+    {
+        StartGame();
+        Run("send EventPanel FinishEvent", "send GUI displayDossier 1", "frames 1");
+        Assert.Contains("[box] Name: Solider 2", Show());
+        Assert.Contains(" Moral: Confident", Show());
+        Run("gui \"Medical History\"", "frames 1");
+        Assert.Contains("sound: page", output.ToString());
+        Assert.DoesNotContain("[box] Name", Show());
+        Run("gui Overview", "key RightArrow", "frames 1");
+        Assert.Contains("[box] Name: Solider 3", Show());
+        Run("gui <Previous", "key LeftArrow", "key LeftArrow", "frames 1");
+        Assert.Contains("[box] Name: Solider 4", Show());
+        Run("gui Next>", "frames 1");
+        Assert.Contains("[box] Name: Solider 1", Show());
+        Run("key Escape", "frames 1");
+        Assert.DoesNotContain("[box]", Show());
+    }
+
+    [Fact]
+    public void J12_SquadDeathKeyEndsInGameOver()
+    {
+        StartGame();
+        GameObject oldRoom = GameObject.Find("Room");
+        Run("key UpArrow");
+        Assert.Equal(0, Squad.GetSize());
+        Assert.True(oldRoom == null);
+        Assert.Equal(0, Room.status);
+    }
+
+    [Fact]
+    public void J13_SidePanelShowsEachSoldiersWords()
+    {
+        StartGame();
+        Squad.GetUnit(2).ChangeHealth(-50);
+        Squad.GetUnit(2).ChangeMoral(-60);
+        Run("frames 1");
+        Transform display = GameObject.Find("SoldierDisplay2").transform;
+        Assert.Equal("Solider 3", display.Find("Name").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("Wounded", display.Find("Health").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("Depressed", display.Find("Morale").GetComponent<UnityEngine.UI.Text>().text);
+        unitPanel panel = display.GetComponent<unitPanel>();
+        Assert.Same(panel.classImages[(int)Enums.SoldierClass.Sharpshooter], panel.classImage.sprite);
+    }
+
+    [Fact]
+    public void J14_RadioHintHidesWhileAnEventIsOpen()
+    {
+        StartGame();
+        Run("send EventPanel FinishEvent", "frames 1");
+        Assert.Contains("Text: *Static noise*", Show());
+        EventHandler.instance.SetEvent("General Events");
+        Run("frames 1");
+        Assert.Null(GameObject.Find("Panel"));
+        Assert.False(Hint.instance.GetComponent<UnityEngine.UI.Image>().enabled);
+    }
+
+    [Fact]
+    public void J15_CombatRollsAndHurtsTheSquad()
+    {
+        StartGame();
+        Run("send EventPanel FinishEvent", "send CombatStandin initCombat", "frames 1");
+        Assert.Contains("[box] \n Combat is inbound! Choose your combat strategy", Show());
+        Assert.Contains("[button] Flank!", Show());
+        Run("gui Defend!", "frames 1");
+        Assert.Matches("\\[box\\] You (rekt em, and squad took light|got rekt, and squad took heavy) damage", Show());
+        Assert.True(Squad.units.Sum(u => u.GetHealth()) < 400 || Squad.units.All(u => u.GetMoral() == 100));
+        Run("gui Continue", "frames 1");
+        Assert.DoesNotContain("[box]", Show());
+    }
+
+    [Fact]
+    public void J16_MapIconsLandScaledOnTheCanvas()
+    {
+        Find<MapGenerator>("MapGenerator").GenerateMapPoint(Enums.TileType.River, new Vector3(11, 0, 4));
+        GameObject icon = GameObject.Find("RiverIcon(Clone)");
+        Assert.Same(GameObject.Find("MapCanvas").transform, icon.transform.parent);
+        Assert.Equal(new Vector3(250, 250, 0).ToString(), icon.transform.position.ToString());
+    }
+
+    [Fact]
+    public void J17_SoundsPlayForRoomButtonsAndTiles()
+    {
+        Run("frames 400");
+        Assert.Matches("sound: creak \\d at", output.ToString());
+        PickSquad();
+        Run("send StartButton PlaySound", "send SquadSelect StartGame", "frames 5", "send EventPanel FinishEvent", "click 0 1.07");
+        string log = output.ToString();
+        Assert.Contains("sound: click", log);
+        Assert.Matches("sound: \\w+ ambience \\(loop\\)", log);
+        Assert.Contains("sound: footsteps at (0.00, 0.00, 1.07)", log);
+    }
+
+    [Fact]
+    public void J20_DebugKeyGKillsEverySoldier()
+    {
+        PickSquad();
+        Run("key G");
+        Assert.Equal(0, Squad.GetSize());
+        NoExceptions();
+    }
+}

@@ -189,6 +189,8 @@ public class EventHandler : Singleton<EventHandler>
                 eventPanel.SetEvent(eventToUse[index]);
                 eventPanel.gameObject.SetActive(true);
                 currentlyActiveEvent = true;
+                // no hints while the event is open, as in SetEvent
+                Hint.instance.active = false;
                 currentEvent = eventToUse[index];
             }
             else

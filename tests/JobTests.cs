@@ -276,6 +276,7 @@ public class JobTests : Play
     public void J14_RadioHintHidesWhileAnEventIsOpen()
     {
         StartGame();
+        Assert.Null(GameObject.Find("Panel"));
         Run("send EventPanel FinishEvent", "frames 1");
         Assert.Contains("Text: *Static noise*", Show());
         EventHandler.instance.SetEvent("General Events");

@@ -101,10 +101,11 @@ public class EventHandler : Singleton<EventHandler>
                 // can be picked; an empty event array throws here.
                 currentEvent = eventToUse[index];
             }
-            // notify if event could not be found
+            // notify if event could not be found, and show no event
             else
             {
                 Debug.Log("EVENTHANDLER: Did not find event list with name: " + listName);
+                return;
             }
         } else
         {

@@ -135,6 +135,9 @@ public class JobTests : Play
         Assert.Equal(395, Squad.units.Sum(u => u.GetHealth()));
         Run("frames 1");
         Assert.Contains("ContinueButton: Continue", Show());
+        EventHandler.instance.SetSpecificEvent("General Events", 0);
+        Run("send \"Leave them\" SetButtonChoice 1");
+        Assert.All(Squad.units, u => Assert.Equal(85, u.GetMoral()));
         NoExceptions();
     }
 
@@ -162,7 +165,7 @@ public class JobTests : Play
         Assert.Contains("SoldierHealth0=0", File.ReadAllText(prefs));
 
         Run("send EventPanel FinishEvent");
-        Assert.Equal("Solider 1 did not make it.", Find<UnityEngine.UI.Text>("Text").text);
+        Assert.Equal("Solider 1 did not make it.", SoldierDeathScreen.instance.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
         Run("send SoldierDeath FinishUnitDisplay");
         Assert.False(SoldierDeathScreen.instance.currActive);
         Assert.False(EventHandler.instance.currentlyActiveEvent);

@@ -115,6 +115,7 @@ public class RulesTests : Play
         Assert.Null(list.GetEvent("Missing", 0));
         Assert.Contains("Did not find event list with name: Missing", output.ToString());
 
+        EventHandler.instance.SetEvent("Missing");
         EventHandler.instance.SetSpecificEvent("Missing", 0);
         EventHandler.instance.SetSpecificEvent("Campaign", 9);
         Assert.False(EventHandler.instance.currentlyActiveEvent);

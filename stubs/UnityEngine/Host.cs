@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float frameStep = 1f / 60f;
+        const float frameStep = 1f / 60f;
 
         internal static readonly List<GameObject> scene = new List<GameObject>();
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();

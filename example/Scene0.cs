@@ -129,7 +129,8 @@ public static class Scene0
             Make("ClassImage", display, typeof(Image));
         }
 
-        GameObject hint = Make("Hint", null, typeof(Image), typeof(Hint));
+        // A UI image sits under a canvas, so Hint is no root object and is not kept through a load.
+        GameObject hint = Make("Hint", Make("Canvas", null, typeof(Canvas)), typeof(Image), typeof(Hint));
         hint.GetComponent<Hint>().text = Label("Text", Make("Panel", hint), "");
 
         Make("SoundHandler", null, typeof(SoundHandler));

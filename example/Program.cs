@@ -35,7 +35,7 @@ public static class Program
     {
         string[] words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
         float x, z;
-        bool onMap = words.Length == 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out z);
+        bool onMap = words.Length == 3 && words[0] == "click" && float.TryParse(words[1], out x) && float.TryParse(words[2], out z);
         GameObject target = words.Length > 1 && !onMap && words[0] != "frames" && words[0] != "key" && words[0] != "gui" ? Target(words[1]) : null;
         switch (words.Length == 0 ? "" : words[0])
         {

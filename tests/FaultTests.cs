@@ -35,11 +35,7 @@ public class FaultTests : Play
     [Fact]
     public void AnAssignedSoldierKilledByTheOutcomeIsNamedOnceInResultAndDeathScreen()
     {
-        StartGame();
-        Run("send EventPanel FinishEvent");
-        Squad.GetUnit(3).ChangeHealth(-50);
-        EventHandler.instance.SetSpecificEvent("General Events", 1);
-        Run("pick Dropdown0 3", "send EventPanel SetButtonChoice 0");
+        KillThroughAnEvent(3);
         Assert.Equal("Solider 4 is hit drawing their fire.", Panel.flavorField.text);
         Assert.Equal(1, SoldierDeathScreen.instance.GetUnitCount());
         NoExceptions();

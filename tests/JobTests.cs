@@ -154,11 +154,7 @@ public class JobTests : Play
     [Fact]
     public void J09_ADeadSoldierLeavesAGraveAndIsNamedOnce()
     {
-        StartGame();
-        Run("send EventPanel FinishEvent");
-        Squad.GetUnit(0).ChangeHealth(-50);
-        EventHandler.instance.SetSpecificEvent("General Events", 1);
-        Run("pick Dropdown0 0", "send EventPanel SetButtonChoice 0");
+        KillThroughAnEvent(0);
         Assert.Equal(new[] { "Solider 2", "Solider 3", "Solider 4" }, Squad.units.Select(u => u.GetName()));
         Assert.Null(GameObject.Find("Soldier0"));
         Assert.NotNull(GameObject.Find("SoliderGrav(Clone)"));

@@ -66,6 +66,16 @@ public abstract class Play : IDisposable
         Run("send SquadSelect StartGame", "frames 5");
     }
 
+    // Soldier i, hurt to 50, is sent to draw fire in the General event whose outcome costs 60.
+    protected void KillThroughAnEvent(int i)
+    {
+        StartGame();
+        Run("send EventPanel FinishEvent");
+        Squad.GetUnit(i).ChangeHealth(-50);
+        EventHandler.instance.SetSpecificEvent("General Events", 1);
+        Run("pick Dropdown0 " + i, "send EventPanel SetButtonChoice 0");
+    }
+
     protected void NoExceptions()
     {
         Assert.DoesNotContain("Exception", output.ToString());

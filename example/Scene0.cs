@@ -25,7 +25,7 @@ public static class Scene0
         Place("SquadSelectScreen", new Vector3(3, 1, -10), Quaternion.Euler(0, 30, 0));
         Place("CameraIngame", new Vector3(0, 3, -1), Quaternion.Euler(60, 0, 0));
         Make("MonitorButton", null, typeof(MonitorButton), typeof(SphereCollider)).transform.position = new Vector3(-20, 1, -20);
-        GameObject loadScreen = Make("LoadScreen", null);
+        GameObject loadScreen = Make("LoadScreen", room);
         Label("ResumeButton", loadScreen, "Resume");
         Label("NewGameButton", loadScreen, "New game");
 
@@ -85,6 +85,9 @@ public static class Scene0
 
         GameObject death = Make("SoldierDeath", null, typeof(SoldierDeathScreen));
         Label("Text", death, "{0} did not make it.").gameObject.SetActive(false);
+        GameObject deathButton = Make("CarryOnButton", death);
+        Label("Label", deathButton, "Carry on");
+        deathButton.SetActive(false);
         Label("GameOverScreen", null, "Game over");
         Make("Compass", null);
 

@@ -30,8 +30,9 @@ public class JobTests : Play
         Run("click MonitorButton", "frames 80");
         for (int i = 1; i <= 3; i++)
             Run("drag \"Solider " + i + "\" 1000 0");
-        Run("drag \"Solider 5\" 100 0", "frames 1");
-        Assert.Null(GameObject.Find("StartButton"));
+        Run("drag \"Solider 5\" 100 0", "frames 1", "send Start StartGame");
+        Assert.Contains("nothing on screen called Start", output.ToString());
+        Assert.Equal(1, Room.status);
         Run("drag \"Solider 4\" 1000 0", "frames 1");
         Assert.Equal(new[] { "Solider 1", "Solider 2", "Solider 3", "Solider 4" }, Squad.units.Select(u => u.GetName()));
         Assert.NotNull(GameObject.Find("StartButton"));
@@ -74,7 +75,7 @@ public class JobTests : Play
     public void J05_ClickingANeighbourMovesThere()
     {
         StartGame();
-        Run("send EventPanel FinishEvent");
+        AnswerTheEvent();
         Tile head = SceneGenerator.instance.head, north = TileAt(0, 1.07f);
         Hint.instance.hintTarget = north;
         Run("click 0 1.07");
@@ -94,7 +95,8 @@ public class JobTests : Play
         Tile north = TileAt(0, 1.07f);
         Run("click 0 1.07");
         Assert.False(north.current);
-        Run("send EventPanel FinishEvent", "send GUI displayDossier 0", "click 0 1.07");
+        AnswerTheEvent();
+        Run("send GUI displayDossier 0", "click 0 1.07");
         Assert.False(north.current);
         Run("gui X", "frames 1");
         SoldierDeathScreen.instance.currActive = true;
@@ -106,14 +108,16 @@ public class JobTests : Play
     public void J06_ArrivingRevealsTheRingAndFiresTheObjectiveEvent()
     {
         StartGame();
-        Run("send EventPanel FinishEvent", "click 0 1.07", "frames 60");
+        AnswerTheEvent();
+        Run("click 0 1.07", "frames 60");
         Tile north = TileAt(0, 1.07f);
         Assert.True(north.visited);
         Assert.All(north.FindAdjacent().Where(t => t != null && t != SceneGenerator.instance.head), t => Assert.True(t.clickable && t.revealed));
         if (EventHandler.instance.currentlyActiveEvent)
+        {
             Assert.Matches("^(Leeches cover|Shots ring out)", Panel.flavorField.text);
-
-        Run("send EventPanel FinishEvent");
+            AnswerTheEvent();
+        }
         north.current = false;
         EventHandler.instance.winCondition.tiles[1].current = true;
         Run("frames 200");
@@ -124,7 +128,7 @@ public class JobTests : Play
     public void J07_AnEventTakesARandomSoldierAndRollsItsOutcome()
     {
         StartGame();
-        Run("send EventPanel FinishEvent");
+        AnswerTheEvent();
         EventHandler.instance.SetSpecificEvent("General Events", 0);
         string named = Panel.randomUnit.GetName();
         Assert.Equal("Leeches cover " + named + ".", Panel.flavorField.text);
@@ -133,7 +137,9 @@ public class JobTests : Play
         Run("gui X", "send \"Burn them off\" SetButtonChoice 0");
         Assert.Equal(named + " grits their teeth.", Panel.flavorField.text);
         Assert.Equal(395, Squad.units.Sum(u => u.GetHealth()));
-        Run("frames 1");
+        Run("frames 1", "send \"Burn them off\" SetButtonChoice 0");
+        Assert.Contains("nothing on screen called Burn them off", output.ToString());
+        Assert.Equal(395, Squad.units.Sum(u => u.GetHealth()));
         Assert.Contains("ContinueButton: Continue", Show());
         EventHandler.instance.SetSpecificEvent("General Events", 0);
         Run("send \"Leave them\" SetButtonChoice 1");
@@ -145,7 +151,8 @@ public class JobTests : Play
     public void J08_DebugKeyQueuesATestEventForTheFirstSoldier()
     {
         StartGame();
-        Run("send EventPanel FinishEvent", "key Alpha1");
+        AnswerTheEvent();
+        Run("key Alpha1");
         EventHandler.instance.SetEvent("General Events");
         Assert.Equal("Test event for Solider 1.", Panel.flavorField.text);
         Assert.False(EventHandler.instance.hasQueuedEvent);
@@ -154,15 +161,17 @@ public class JobTests : Play
     [Fact]
     public void J09_ADeadSoldierLeavesAGraveAndIsNamedOnce()
     {
+        StartGame();
+        AnswerTheEvent();
         KillThroughAnEvent(0);
         Assert.Equal(new[] { "Solider 2", "Solider 3", "Solider 4" }, Squad.units.Select(u => u.GetName()));
         Assert.Null(GameObject.Find("Soldier0"));
         Assert.NotNull(GameObject.Find("SoliderGrav(Clone)"));
         Assert.Contains("SoldierHealth0=0", File.ReadAllText(prefs));
 
-        Run("send EventPanel FinishEvent");
+        Run("frames 1", "send Continue FinishEvent");
         Assert.Equal("Solider 1 did not make it.", SoldierDeathScreen.instance.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
-        Run("send SoldierDeath FinishUnitDisplay");
+        Run("send \"Carry on\" FinishUnitDisplay");
         Assert.False(SoldierDeathScreen.instance.currActive);
         Assert.False(EventHandler.instance.currentlyActiveEvent);
         NoExceptions();
@@ -172,11 +181,13 @@ public class JobTests : Play
     public void J09_AnEmptySquadEndsTheRun()
     {
         StartGame();
-        foreach (Unit u in Squad.units.ToArray())
+        AnswerTheEvent();
+        foreach (Unit u in Squad.units.Skip(1).ToArray())
             u.ChangeHealth(-100);
-        Run("send EventPanel FinishEvent");
+        KillThroughAnEvent(0);
+        Run("frames 1", "send Continue FinishEvent");
         for (int i = 0; i < 4; i++)
-            Run("send SoldierDeath FinishUnitDisplay");
+            Run("send \"Carry on\" FinishUnitDisplay");
         Assert.NotNull(GameObject.Find("GameOverScreen"));
         Assert.Equal(0, PlayerPrefs.GetInt("Playing"));
         Assert.Equal(0, Room.status);
@@ -189,7 +200,8 @@ public class JobTests : Play
         StartGame();
         GameObject oldRoom = GameObject.Find("Room");
         EventHandler.instance.SetSpecificEvent("Campaign", 3);
-        Run("send EventPanel SetButtonChoice 0", "send EventPanel FinishEvent", "frames 1");
+        AnswerTheEvent();
+        Run("frames 1");
         Assert.True(oldRoom == null);
         Assert.Equal(0, Room.status);
         Assert.Equal(0, Squad.GetSize());
@@ -202,14 +214,15 @@ public class JobTests : Play
         StartGame();
         Squad.GetUnit(1).ChangeHealth(-30);
         Squad.GetUnit(2).ChangeMoral(-40);
-        Run("send EventPanel FinishEvent", "click 0 1.07", "frames 60");
+        AnswerTheEvent();
+        Run("click 0 1.07", "frames 60");
         int seed = SceneGenerator.instance.seed, count = SceneGenerator.instance.tiles.Count;
 
         Program.Boot(prefs);
         Run("click MonitorButton", "frames 80");
         Assert.Equal(4, Room.status);
         Assert.NotNull(GameObject.Find("LoadScreen"));
-        Run("send Room LoadGame", "frames 1");
+        Run("send Resume LoadGame", "frames 1");
         Assert.Equal(seed, SceneGenerator.instance.seed);
         Assert.Equal(count, SceneGenerator.instance.tiles.Count);
         Assert.True(TileAt(0, 1.07f).current && SceneGenerator.instance.head.visited);
@@ -219,9 +232,10 @@ public class JobTests : Play
         Assert.Equal(2, Room.status);
 
         Program.Boot(prefs);
-        Run("click MonitorButton", "frames 80", "send Room Reset", "send Room IncrementStatus", "frames 80");
+        Run("click MonitorButton", "frames 80", "send \"New game\" Reset", "send \"New game\" SetStatus 1", "frames 80");
         Assert.Equal(1, Room.status);
         Assert.NotNull(GameObject.Find("SquadSelect"));
+        Assert.Null(GameObject.Find("LoadScreen"));
         Assert.Contains("Playing=0", File.ReadAllText(prefs));
     }
 
@@ -229,7 +243,8 @@ public class JobTests : Play
     public void J12_InGameDossierPagesThroughTheSquad()
     {
         StartGame();
-        Run("send EventPanel FinishEvent", "send GUI displayDossier 1", "frames 1");
+        AnswerTheEvent();
+        Run("send GUI displayDossier 1", "frames 1");
         Assert.Contains("[box] Name: Solider 2", Show());
         Assert.Contains(" Moral: Confident", Show());
         Run("gui \"Medical History\"", "frames 1");
@@ -276,7 +291,8 @@ public class JobTests : Play
     {
         StartGame();
         Assert.Null(GameObject.Find("Panel"));
-        Run("send EventPanel FinishEvent", "frames 1");
+        AnswerTheEvent();
+        Run("frames 1");
         Assert.Contains("Text: *Static noise*", Show());
         EventHandler.instance.SetEvent("General Events");
         Run("frames 1");
@@ -288,7 +304,8 @@ public class JobTests : Play
     public void J15_CombatRollsAndHurtsTheSquad()
     {
         StartGame();
-        Run("send EventPanel FinishEvent", "send CombatStandin initCombat", "frames 1");
+        AnswerTheEvent();
+        Run("send CombatStandin initCombat", "frames 1");
         Assert.Contains("[box] \n Combat is inbound! Choose your combat strategy", Show());
         Assert.Contains("[button] Flank!", Show());
         Run("gui Defend!", "frames 1");
@@ -313,7 +330,9 @@ public class JobTests : Play
         Run("frames 400");
         Assert.Matches("sound: creak \\d at", output.ToString());
         PickSquad();
-        Run("send StartButton PlaySound", "send SquadSelect StartGame", "frames 5", "send EventPanel FinishEvent", "click 0 1.07");
+        Run("send Start PlaySound", "send Start StartGame", "frames 5");
+        AnswerTheEvent();
+        Run("click 0 1.07");
         string log = output.ToString();
         Assert.Contains("sound: click", log);
         Assert.Matches("sound: \\w+ ambience \\(loop\\)", log);

@@ -63,17 +63,21 @@ public abstract class Play : IDisposable
     protected void StartGame()
     {
         PickSquad();
-        Run("send SquadSelect StartGame", "frames 5");
+        Run("send Start StartGame", "frames 5");
+    }
+
+    // The open event's first option, then Continue once it shows, as a player clicks them.
+    protected void AnswerTheEvent()
+    {
+        Run("send \"" + EventHandler.instance.eventPanel.optionTexts[0].text + "\" SetButtonChoice 0", "frames 1", "send Continue FinishEvent");
     }
 
     // Soldier i, hurt to 50, is sent to draw fire in the General event whose outcome costs 60.
     protected void KillThroughAnEvent(int i)
     {
-        StartGame();
-        Run("send EventPanel FinishEvent");
         Squad.GetUnit(i).ChangeHealth(-50);
         EventHandler.instance.SetSpecificEvent("General Events", 1);
-        Run("pick Dropdown0 " + i, "send EventPanel SetButtonChoice 0");
+        Run("pick Dropdown0 " + i, "send \"Draw their fire\" SetButtonChoice 0");
     }
 
     protected void NoExceptions()

@@ -107,6 +107,7 @@ public class EventPanel : MonoBehaviour
     private void Reset()
     {
         showChoices = true;
+        randomUnit = null;
         // Four slots are always reset, so every button, dropdown and menu array needs at least
         // four entries.
         for (int i = 0; i < 4; i++)

@@ -71,6 +71,8 @@ public class MapGenerator : MonoBehaviour
             {
                 // create mapicon
                 Image mp = Instantiate(mapPoints[i], posOnMap, Quaternion.identity, canvas.transform) as Image;
+                // posOnMap is in canvas pixels, so it is the icon's place within the canvas
+                mp.transform.localPosition = posOnMap;
             }
         }
     }

@@ -167,6 +167,8 @@ public class SaveLoad : Singleton<SaveLoad> {
             PlayerPrefs.SetInt("TileClickable" + i, 0);
             PlayerPrefs.SetInt("TileRevealed" + i, 0);
         }
+        // the bare key that LoadTiles reads: back to the head tile, the first in the list
+        PlayerPrefs.SetInt("TileCurrent", 0);
         // Clears the "Playing" flag and flushes everything at once.
         PlayerPrefs.SetInt("Playing", 0);
         PlayerPrefs.Save();

@@ -29,6 +29,10 @@ public class SoundHandler : Singleton<SoundHandler>
 		{
 			mainSource.loop = true;
 		}
+		else
+		{
+			mainSource.loop = false;
+		}
 
 		// Play restarts the single shared source, so each PlaySound call cuts off the previous
 		// clip.

@@ -237,6 +237,7 @@ public class JobTests : Play
         Assert.NotNull(GameObject.Find("SquadSelect"));
         Assert.Null(GameObject.Find("LoadScreen"));
         Assert.Contains("Playing=0", File.ReadAllText(prefs));
+        Assert.Contains("TileCurrent=0", File.ReadAllText(prefs));
     }
 
     [Fact]
@@ -318,10 +319,11 @@ public class JobTests : Play
     [Fact]
     public void J16_MapIconsLandScaledOnTheCanvas()
     {
+        GameObject.Find("MapCanvas").transform.position = new Vector3(0, 1.5f, 3);
         Find<MapGenerator>("MapGenerator").GenerateMapPoint(Enums.TileType.River, new Vector3(11, 0, 4));
         GameObject icon = GameObject.Find("RiverIcon(Clone)");
         Assert.Same(GameObject.Find("MapCanvas").transform, icon.transform.parent);
-        Assert.Equal(new Vector3(250, 250, 0).ToString(), icon.transform.position.ToString());
+        Assert.Equal(new Vector3(250, 250, 0).ToString(), icon.transform.localPosition.ToString());
     }
 
     [Fact]
@@ -330,11 +332,13 @@ public class JobTests : Play
         Run("frames 400");
         Assert.Matches("sound: creak \\d at", output.ToString());
         PickSquad();
+        Find<PlayButtonSound>("StartButton").loop = true;
         Run("send Start PlaySound", "send Start StartGame", "frames 5");
-        AnswerTheEvent();
-        Run("click 0 1.07");
+        Run("send \"" + EventHandler.instance.eventPanel.optionTexts[0].text + "\" SetButtonChoice 0", "frames 1");
+        Run("send Continue PlaySound", "send Continue FinishEvent", "click 0 1.07");
         string log = output.ToString();
-        Assert.Contains("sound: click", log);
+        Assert.Contains("sound: click (loop)", log);
+        Assert.Matches("sound: click\\r?\\n", log);
         Assert.Matches("sound: \\w+ ambience \\(loop\\)", log);
         Assert.Contains("sound: footsteps at (0.00, 0.00, 1.07)", log);
     }

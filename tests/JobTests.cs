@@ -334,8 +334,8 @@ public class JobTests : Play
         PickSquad();
         Find<PlayButtonSound>("StartButton").loop = true;
         Run("send Start PlaySound", "send Start StartGame", "frames 5");
-        Run("send \"" + EventHandler.instance.eventPanel.optionTexts[0].text + "\" SetButtonChoice 0", "frames 1");
-        Run("send Continue PlaySound", "send Continue FinishEvent", "click 0 1.07");
+        AnswerTheEvent();
+        Run("click 0 1.07");
         string log = output.ToString();
         Assert.Contains("sound: click (loop)", log);
         Assert.Matches("sound: click\\r?\\n", log);

@@ -66,10 +66,11 @@ public abstract class Play : IDisposable
         Run("send Start StartGame", "frames 5");
     }
 
-    // The open event's first option, then Continue once it shows, as a player clicks them.
+    // The open event's first option, then Continue once it shows, click sound and all, as a player
+    // clicks them.
     protected void AnswerTheEvent()
     {
-        Run("send \"" + EventHandler.instance.eventPanel.optionTexts[0].text + "\" SetButtonChoice 0", "frames 1", "send Continue FinishEvent");
+        Run("send \"" + EventHandler.instance.eventPanel.optionTexts[0].text + "\" SetButtonChoice 0", "frames 1", "send Continue PlaySound", "send Continue FinishEvent");
     }
 
     // Soldier i, hurt to 50, is sent to draw fire in the General event whose outcome costs 60.

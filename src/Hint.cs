@@ -11,9 +11,6 @@ public class Hint : Singleton<Hint>
     /// Where to go
     /// </summary>
     public Tile hintTarget;
-    /// <summary>
-    /// The first queued target becomes the hint target only if none is set yet.
-    /// </summary>
     int targetCounter = 0;
     public Text text;
     public bool active = false;
@@ -41,6 +38,9 @@ public class Hint : Singleton<Hint>
         }
     }
 
+    /// <summary>
+    /// The first queued target becomes the hint target only if none is set yet.
+    /// </summary>
     public void addTarget(Tile target)
     {
         if (targets.Count == 0 && hintTarget == null)

@@ -25,14 +25,7 @@ public class SoundHandler : Singleton<SoundHandler>
 		}
 
 		mainSource.clip = clip;
-		if(loop)
-		{
-			mainSource.loop = true;
-		}
-		else
-		{
-			mainSource.loop = false;
-		}
+		mainSource.loop = loop;
 
 		// Play restarts the single shared source, so each PlaySound call cuts off the previous
 		// clip.

@@ -113,9 +113,9 @@ public class Squad : Singleton<Squad>
     {
         List<Status> tmp = new List<Status>();
 
-        foreach (Unit var in units)
+        foreach (Unit unit in units)
         {
-            tmp.Add(var.GetUnitStatus());
+            tmp.Add(unit.GetUnitStatus());
         }
 
         return tmp;
@@ -129,7 +129,7 @@ public class Squad : Singleton<Squad>
             // Unity's tag search skips inactive objects, so the refreshed array no longer holds
             // the hidden soldier, and its indices line up again with the shortened unit list.
             squadRepresentations[index].SetActive(false);
-            GameObject tmp = (GameObject)Instantiate(deathMarker, squadRepresentations[index].transform.position, squadRepresentations[index].transform.rotation);
+            Instantiate(deathMarker, squadRepresentations[index].transform.position, squadRepresentations[index].transform.rotation);
             squadRepresentations = GameObject.FindGameObjectsWithTag("Soldier");
 
             if(units.Count < 1)
@@ -148,7 +148,7 @@ public class Squad : Singleton<Squad>
         {
             GameObject.Find("SoldierDeath").GetComponent<SoldierDeathScreen>().AddUnit(unit);
             squadRepresentations[pos].SetActive(false);
-            GameObject tmp = (GameObject)Instantiate(deathMarker, squadRepresentations[pos].transform.position, squadRepresentations[pos].transform.rotation);
+            Instantiate(deathMarker, squadRepresentations[pos].transform.position, squadRepresentations[pos].transform.rotation);
             squadRepresentations = GameObject.FindGameObjectsWithTag("Soldier");
             Singleton<SaveLoad>.instance.Save();
         }

@@ -52,7 +52,6 @@ public class Squadpicker : MonoBehaviour
 				button.gameObject.SetActive(false);
 			}
 		}
-		Rect rect = new Rect(this.scrollview.GetComponent<RectTransform>().rect);
 		// The content height fits the laid-out cards: three cards give 110 + 220 * 3 = 770.
 		this.scrollview.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 110+(220*count));
 		// currSquadButtons needs at least amount entries; slots past the squad size are hidden.

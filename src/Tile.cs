@@ -6,10 +6,6 @@ public class Tile : MonoBehaviour
     // prefab
     public GameObject tilePre;
 
-    /// <summary>
-    /// Holds the generation seed stream ordering only through Random; tiles rely on generation
-    /// order for a repeatable map.
-    /// </summary>
     public int priority;
 
     // clickable tile? used by other tiles to allow clicks onto itself
@@ -67,13 +63,13 @@ public class Tile : MonoBehaviour
     {
 
         GUI = GameObject.FindGameObjectWithTag("GUI").GetComponent<SimpleGUI>();
-        bool extraInfoActive = true;
+        bool extraInfoClosed = true;
         // Moving is blocked while any extra info panel is open.
         for (int i = 0; i < GUI._activeMoreInfo.Length; i++)
         {
             if (GUI._activeMoreInfo[i])
             {
-                extraInfoActive = false;
+                extraInfoClosed = false;
                 break;
             }
         }
@@ -81,7 +77,7 @@ public class Tile : MonoBehaviour
         // move when clicked, and by doing so, remove clickable boolean from nearby tiles and unsets current in previous tile
         if (clickable && !Singleton<EventHandler>.instance.currentlyActiveEvent)
         {
-            if (extraInfoActive && !Singleton<SoldierDeathScreen>.instance.currActive)
+            if (extraInfoClosed && !Singleton<SoldierDeathScreen>.instance.currActive)
             {
                 // toggle self
                 current = true;

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// One test a job of shared/JOBS.md, through the scene that the example builds and typed commands.
+// One test for each thing a player can do, through the scene the example builds and typed commands.
 public class JobTests : Play
 {
     static StartScreen Room { get { return Find<StartScreen>("Room"); } }
@@ -16,7 +16,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J01_MonitorLeadsToTheSquadPicker()
+    public void MonitorLeadsToTheSquadPicker()
     {
         Run("click MonitorButton", "frames 80");
         Assert.Equal(1, Room.status);
@@ -25,7 +25,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J02_DraggedCardsFillTheSquadAndStartNeedsAFullOne()
+    public void DraggedCardsFillTheSquadAndStartNeedsAFullOne()
     {
         Run("click MonitorButton", "frames 80");
         for (int i = 1; i <= 3; i++)
@@ -45,7 +45,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J03_CardDossierShowsItsTabs()
+    public void CardDossierShowsItsTabs()
     {
         Run("click MonitorButton", "frames 80", "send \"Solider 1\" DisplayDossier", "frames 1");
         Assert.Contains("[box] Name: Solider 1", Show());
@@ -57,7 +57,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J04_StartingBuildsTheMapAndTheCampaign()
+    public void StartingBuildsTheMapAndTheCampaign()
     {
         StartGame();
         SceneGenerator generator = SceneGenerator.instance;
@@ -72,7 +72,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J05_ClickingANeighbourMovesThere()
+    public void ClickingANeighbourMovesThere()
     {
         StartGame();
         AnswerTheEvent();
@@ -89,7 +89,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J05_NoMoveWhileAnEventADossierOrTheDeathScreenIsOpen()
+    public void NoMoveWhileAnEventADossierOrTheDeathScreenIsOpen()
     {
         StartGame();
         Tile north = TileAt(0, 1.07f);
@@ -105,7 +105,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J06_ArrivingRevealsTheRingAndFiresTheObjectiveEvent()
+    public void ArrivingRevealsTheRingAndFiresTheObjectiveEvent()
     {
         StartGame();
         AnswerTheEvent();
@@ -125,7 +125,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J07_AnEventTakesARandomSoldierAndRollsItsOutcome()
+    public void AnEventTakesARandomSoldierAndRollsItsOutcome()
     {
         StartGame();
         AnswerTheEvent();
@@ -148,7 +148,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J08_DebugKeyQueuesATestEventForTheFirstSoldier()
+    public void DebugKeyQueuesATestEventForTheFirstSoldier()
     {
         StartGame();
         AnswerTheEvent();
@@ -159,7 +159,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J09_ADeadSoldierLeavesAGraveAndIsNamedOnce()
+    public void ADeadSoldierLeavesAGraveAndIsNamedOnce()
     {
         StartGame();
         AnswerTheEvent();
@@ -178,7 +178,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J09_AnEmptySquadEndsTheRun()
+    public void AnEmptySquadEndsTheRun()
     {
         StartGame();
         AnswerTheEvent();
@@ -195,7 +195,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J10_TheLastObjectiveEndsTheCampaign()
+    public void TheLastObjectiveEndsTheCampaign()
     {
         StartGame();
         GameObject oldRoom = GameObject.Find("Room");
@@ -209,7 +209,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J11_ARestartResumesTheSameMapAndSoldiers()
+    public void ARestartResumesTheSameMapAndSoldiers()
     {
         StartGame();
         Squad.GetUnit(1).ChangeHealth(-30);
@@ -241,7 +241,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J12_InGameDossierPagesThroughTheSquad()
+    public void InGameDossierPagesThroughTheSquad()
     {
         StartGame();
         AnswerTheEvent();
@@ -262,7 +262,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J12_SquadDeathKeyEndsInGameOver()
+    public void SquadDeathKeyEndsInGameOver()
     {
         StartGame();
         GameObject oldRoom = GameObject.Find("Room");
@@ -273,7 +273,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J13_SidePanelShowsEachSoldiersWords()
+    public void SidePanelShowsEachSoldiersWords()
     {
         StartGame();
         Squad.GetUnit(2).ChangeHealth(-50);
@@ -288,7 +288,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J14_RadioHintHidesWhileAnEventIsOpen()
+    public void RadioHintHidesWhileAnEventIsOpen()
     {
         StartGame();
         Assert.Null(GameObject.Find("Panel"));
@@ -302,7 +302,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J15_CombatRollsAndHurtsTheSquad()
+    public void CombatRollsAndHurtsTheSquad()
     {
         StartGame();
         AnswerTheEvent();
@@ -317,7 +317,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J16_MapIconsLandScaledOnTheCanvas()
+    public void MapIconsLandScaledOnTheCanvas()
     {
         GameObject.Find("MapCanvas").transform.position = new Vector3(0, 1.5f, 3);
         Find<MapGenerator>("MapGenerator").GenerateMapPoint(Enums.TileType.River, new Vector3(11, 0, 4));
@@ -327,7 +327,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J17_SoundsPlayForRoomButtonsAndTiles()
+    public void SoundsPlayForRoomButtonsAndTiles()
     {
         Run("frames 400");
         Assert.Matches("sound: creak \\d at", output.ToString());
@@ -344,7 +344,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void J20_DebugKeyGKillsEverySoldier()
+    public void DebugKeyGKillsEverySoldier()
     {
         PickSquad();
         Run("key G");

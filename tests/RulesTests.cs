@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J18 and J19: the soldier and squad rules, the event roll and the event list look-ups.
+// The soldier and squad rules, the event roll and the event list look-ups.
 public class RulesTests : Play
 {
     [Theory]
